@@ -86,12 +86,15 @@ public class FishSpawner : MonoBehaviour {
 
     public IEnumerator SpawnFishes()
     {
-        // The loop exits the first time the count reaches maxFishes; later decrements from
-        // FishDestroyer do not start it again.
-        while(currentFishes < maxFishes)
+        // Runs for the whole run: whenever fewer than maxFishes swim, for instance after
+        // FishDestroyer or CatchFish lowered the count, another fish comes.
+        while(true)
         {
-            SpawnFish();
-            currentFishes++;
+            if(currentFishes < maxFishes)
+            {
+                SpawnFish();
+                currentFishes++;
+            }
             yield return new WaitForSeconds(spawnPause);
         }
     }

@@ -234,7 +234,9 @@ public class GameManager : MonoBehaviour
 
     public void SaveFood()
     {
-        // Adds rather than sets, so each call returns currentFood to the stock again.
+        // A run can be ended twice in one step; GameInfo.shop is raised once its results are saved, so
+        // the bread comes back only once.
+        if (GameInfo.shop) return;
         GameInfo.charConsumables[1] += currentFood;
         GameInfo.Instance.SaveConsumables();
     }

@@ -35,7 +35,7 @@ public class GameManagmentHelper
         AwardCfs = awardСfs;
         // The number of update cycles in one lifetime: 54000 / 200 gives 270.
         M = Mathf.RoundToInt(lifeTime / gcTime);
-        EXP_B = lifeLevelUpCount * lifeLevelUpCount / (2 * M - 1);
+        EXP_B = lifeLevelUpCount * lifeLevelUpCount / (2f * M - 1);
         EXP_A = firstExpAward;
     }
 

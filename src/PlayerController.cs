@@ -184,6 +184,7 @@ public class PlayerController : MonoBehaviour {
 		boat.AddMass(hookedObject.GetComponent<Fish>().mass);
 		// XP is mass times expValue, truncated: mass 2.5 with expValue 3 gives 7.
 		AchievementsManager.AddXP((int) (hookedObject.GetComponent<Fish>().mass * hookedObject.GetComponent<Fish>().expValue));
+		GameInfo.Instance.Add(hookedObject.GetComponent<SpriteRenderer>().sprite.name, hookedObject.GetComponent<Fish>().mass, hookedObject.GetComponent<Fish>().value);
 		
 		if (hookedObject.CompareTag("Fish")) {
 			AchievementsManager.AddProgress("1", 1);
