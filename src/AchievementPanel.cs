@@ -23,6 +23,8 @@ public class AchievementPanel : MonoBehaviour {
             if(!ach.rewardReceived && ach.Unlocked && ach.RewardedGold > 0) {
                 rewardButton.gameObject.SetActive(true);
                 rewardButton.GetComponentInChildren<Text>().text = "+" + ach.RewardedGold;
+                // A panel set up again (the notification on each unlock) keeps only this listener.
+                rewardButton.onClick.RemoveAllListeners();
                 rewardButton.onClick.AddListener(() => {
                     ach.rewardReceived = true;
                     AchievementsManager.AddGold(ach.RewardedGold);

@@ -40,6 +40,8 @@ public class AchievementsUI : MonoBehaviour {
     }
 
     IEnumerator ShowNotification(Achievement ach) {
+        // A notice waits for the one on screen, so an unlock and a level-up in one call both show.
+        while (notification.gameObject.activeSelf) yield return null;
         notification.Setup(ach);
         notification.gameObject.SetActive(true);
         var start = Time.realtimeSinceStartup;
@@ -65,6 +67,7 @@ public class AchievementsUI : MonoBehaviour {
 
     private float tempTScale = 1;
     public void ShowProfileWindow() {
+        if (profileWindow.gameObject.activeSelf) return;
         profileWindow.gameObject.SetActive(true);
         profileWindow.Setup();
         // The time scale in effect is saved so closing restores it, not simply 1.
@@ -73,6 +76,7 @@ public class AchievementsUI : MonoBehaviour {
     }
 
     public void CloseProfileWindow() {
+        if (!profileWindow.gameObject.activeSelf) return;
         profileWindow.gameObject.SetActive(false);
         Time.timeScale = tempTScale;
     }

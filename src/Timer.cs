@@ -11,6 +11,7 @@ public class Timer : MonoBehaviour
 {
 	private int counter = 0;
 	private bool _pause = false;
+	private int _pending = 0;
 	private int count;
 	private int timeMS;
 	public delegate void Func(Timer target);
@@ -31,15 +32,17 @@ public class Timer : MonoBehaviour
 	public void stop()
 	{
 		// Setting counter to 1 with _pause makes the pending tick step it back to 0, so start()
-		// begins a full run again.
-		counter = 1;
-		_pause = true;
+		// begins a full run again; with no tick pending the counter goes back to 0 at once.
+		counter = _pending > 0 ? 1 : 0;
+		_pause = _pending > 0;
 	}
 	
 	private IEnumerator MyMethod(int count, int timeMS)
 	{
 		counter++;
+		_pending++;
 		yield return new WaitForSeconds(timeMS / 1000f);
+		_pending--;
 		if (!_pause)
 		{
 			timerHendler.Invoke(this);
@@ -56,6 +59,6 @@ public class Timer : MonoBehaviour
 	
 	public void pause()
 	{
-		_pause = true;
+		_pause = _pending > 0;
 	}
 }

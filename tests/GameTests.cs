@@ -252,6 +252,8 @@ public class GameTests
         Assert.Contains("panel: colour (1, 0.8, 0.2), progress 1", screen);
         Assert.Contains("Description: Catch 10 fish, again and again", screen);
 
+        // A panel set up again, as the notification is on each unlock, pays a claim once.
+        Engine.Objects.Select(g => g.GetComponent<AchievementPanel>()).First(p => p?.achievement == Ach("1")).Setup(Ach("1"));
         Play.Do("click Reward");
         Assert.True(Ach("1").rewardReceived);
         Assert.Equal(20, AchievementsManager.CurrentGold);
@@ -280,8 +282,9 @@ public class GameTests
 
         Fresh.Menu(() => PlayerPrefs.SetInt("PlayerGold", 100));
         Play.Do("click Shop");
-        Assert.Contains("Description: Your level now is: 2", Play.Do("click Upgrade"));
+        Assert.Contains("Name: Better rod", Play.Do("click Upgrade"));
         Assert.Equal(50, AchievementsManager.CurrentGold);
+        Assert.Contains("Description: Your level now is: 2", Play.Do("wait 3.1"));
         Assert.DoesNotContain("Name:", Play.Do("wait 3"));
     }
 

@@ -154,5 +154,11 @@ public class LibraryTests
         timer.start();
         Play.Do("wait 1");
         Assert.Equal(7 + 3, calls);
+
+        // stop() with no tick pending, after the run, still lets start() begin a full run.
+        timer.stop();
+        timer.start();
+        Play.Do("wait 1");
+        Assert.Equal(10 + 3, calls);
     }
 }

@@ -42,6 +42,8 @@ namespace UnityEngine.UI
 
             public void AddListener(Action call) => listeners.Add(call);
 
+            public void RemoveAllListeners() => listeners.Clear();
+
             public void Invoke()
             {
                 foreach (var call in listeners.ToList()) call();
