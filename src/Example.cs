@@ -16,7 +16,7 @@ public class Example : MonoBehaviour {
         gm = new GameManagmentHelper();
         // lifeTime 54000 over gcTime 200 gives M = 270; the award is linear, with a single
         // coefficient of 5 per action.
-        gm.init(54000, 200, 20, 450, 1, new float[] { 5 });
+        gm.init(54000, 200, 20, 450, GameManagmentHelper.AWARD_LINEAR, new float[] { 5 });
     }
 
     // Update is called once per frame

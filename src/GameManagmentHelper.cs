@@ -29,10 +29,10 @@ public class GameManagmentHelper
     }
 
 
-    public void init(float lifeTime, float gcTime, int lifeLevelUpCount, float firstExpAward, int awardType, float[] awardСfs)
+    public void init(float lifeTime, float gcTime, int lifeLevelUpCount, float firstExpAward, int awardType, float[] awardCfs)
     {
         AwardType = awardType;
-        AwardCfs = awardСfs;
+        AwardCfs = awardCfs;
         // The number of update cycles in one lifetime: 54000 / 200 gives 270.
         M = Mathf.RoundToInt(lifeTime / gcTime);
         EXP_B = lifeLevelUpCount * lifeLevelUpCount / (2f * M - 1);
