@@ -13,7 +13,7 @@ public class Hook : MonoBehaviour {
             return;
 
         if (fish.shark) {
-            GetComponent<SpriteRenderer>().color = new Vector4(1, 0, 0, 1);
+            GetComponent<SpriteRenderer>().color = Color.red;
             player.pull = true;
             GameManager.Instance.PlayOneShotEatSound();
             player.Failure();

@@ -71,7 +71,7 @@ public class PlayerController : MonoBehaviour {
 
 		if (pull) {
 			if (rope.transform.position.y > ropeBorderPosition.x) {
-				hook.GetComponent<SpriteRenderer>().color = new Vector4(1, 1, 1, 1);
+				hook.GetComponent<SpriteRenderer>().color = Color.white;
 				pull = false;
 			}
 		}

@@ -41,22 +41,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     }
 
-    public struct Vector4
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-    }
-
     public struct Color
     {
         public float r;
@@ -72,7 +56,8 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
+        public static Color white => new Color(1, 1, 1, 1);
+        public static Color red => new Color(1, 0, 0, 1);
     }
 
     public struct Quaternion
