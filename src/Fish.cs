@@ -76,8 +76,6 @@ public class Fish : MonoBehaviour {
 
     private float Scaler()
     {
-        float scale = mass * scaleMultiplier;
-        
-        return scale;
+        return mass * scaleMultiplier;
     }
 }

@@ -156,9 +156,7 @@ public class FishSpawner : MonoBehaviour {
             }
         }        
         
-        GameObject returnFish = fishes[k];
-
-        return returnFish;
+        return fishes[k];
     }
 
     /// <summary>
@@ -173,11 +171,8 @@ public class FishSpawner : MonoBehaviour {
 
         float x = BorderX.x + (BorderX.y - BorderX.x) * xx;
         float y = UnityEngine.Random.Range(BorderY.x, BorderY.y);
-        float z = 0;
 
-        Vector3 returnPos = new Vector3(x, y, z);
-
-        return returnPos;
+        return new Vector3(x, y, 0);
     }
 
     private float SummOfProbabilities()

@@ -87,7 +87,6 @@ public class GameInfo : MonoBehaviour {
     /// </summary>
     public void SaveXml()
     {
-        string saveString = string.Empty;
         var serilize = new ArrayList();
 
         foreach (var item in sList)
@@ -101,9 +100,7 @@ public class GameInfo : MonoBehaviour {
 
         // Written as a JSON array of objects with keys spriteName, mass and value under one
         // PlayerPrefs key; LoadXml reads the same keys.
-        saveString = Json.Serialize(serilize);
-
-        PlayerPrefs.SetString("FishingCraftData", saveString);
+        PlayerPrefs.SetString("FishingCraftData", Json.Serialize(serilize));
     }
 
     /// <summary>

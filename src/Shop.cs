@@ -172,8 +172,7 @@ public class Shop : MonoBehaviour {
 	public int MinusMinus(int i) {
 		// Steps back with wrap-around: offset 0 with 4 fish gives 3; an empty list divides by
 		// zero.
-		int result = (i - 1 + GameInfo.Instance.sList.Count) % GameInfo.Instance.sList.Count;
-		return result;
+		return (i - 1 + GameInfo.Instance.sList.Count) % GameInfo.Instance.sList.Count;
 	}
 
 	public void UpdateDisabledButtons() {

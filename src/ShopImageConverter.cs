@@ -35,7 +35,6 @@ public class ShopImageConverter : MonoBehaviour {
 	/// </summary>
 	public Sprite GetFish(string searchedSpriteName){
 		int index = Array.FindIndex(spriteNames, item => item.Equals(searchedSpriteName));
-		Sprite result = sprites[index];
-		return result;
+		return sprites[index];
 	}
 }
