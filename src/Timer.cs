@@ -26,7 +26,7 @@ public class Timer : MonoBehaviour
 	
 	public void start()
 	{
-		if (counter < count) StartCoroutine (MyMethod (count, timeMS));
+		if (counter < count) StartCoroutine (Tick (count, timeMS));
 	}
 	
 	public void stop()
@@ -37,7 +37,7 @@ public class Timer : MonoBehaviour
 		_pause = _pending > 0;
 	}
 	
-	private IEnumerator MyMethod(int count, int timeMS)
+	private IEnumerator Tick(int count, int timeMS)
 	{
 		counter++;
 		_pending++;
@@ -46,7 +46,7 @@ public class Timer : MonoBehaviour
 		if (!_pause)
 		{
 			timerHendler.Invoke(this);
-			if (counter < count) StartCoroutine (MyMethod (count, timeMS));
+			if (counter < count) StartCoroutine (Tick (count, timeMS));
 		}
 		else 
 		{
