@@ -32,8 +32,8 @@ public class FishSpawner : MonoBehaviour {
     public float minFishMass;       // Минимальный вес рыбы
     public float maxFishMass;       // Маскимальный вес рыбы
 
-    int xx;                         // Просто переменная, вспомогательная!
-    int k;
+    int spawnSide;                  // Просто переменная, вспомогательная!
+    int directionSign;
 
 
     public float forwardMassEpsilon;
@@ -106,23 +106,23 @@ public class FishSpawner : MonoBehaviour {
     {
         GameObject fish = DefineFish();                         // Определение какой обьект
 
-        // DefinePos must run before the xx check below, because it sets xx.
+        // DefinePos must run before the spawnSide check below, because it sets spawnSide.
         Vector3 pos = DefinePos();                              // Определение положения нового обьекта
 
         GameObject tmp = Instantiate(fish, pos, Quaternion.identity) as GameObject;
-        // k is taken before the possible flip below, so speed keeps the prefab's sign while isLeft
-        // may change. The net effect is that a fish spawned at BorderX.x moves toward +x, and one
-        // spawned at BorderX.y moves toward -x.
-        k = tmp.GetComponent<Fish>().isLeft ? 1 : -1;
-        tmp.transform.localScale = new Vector3(k * tmp.transform.localScale.x, tmp.transform.localScale.y, tmp.transform.localScale.z);
+        // directionSign is taken before the possible flip below, so speed keeps the prefab's sign
+        // while isLeft may change. The net effect is that a fish spawned at BorderX.x moves toward
+        // +x, and one spawned at BorderX.y moves toward -x.
+        directionSign = tmp.GetComponent<Fish>().isLeft ? 1 : -1;
+        tmp.transform.localScale = new Vector3(directionSign * tmp.transform.localScale.x, tmp.transform.localScale.y, tmp.transform.localScale.z);
 
-        if(xx == 0)
+        if(spawnSide == 0)
         {
             tmp.transform.localScale = new Vector3(-tmp.transform.localScale.x, tmp.transform.localScale.y, tmp.transform.localScale.z);
             tmp.GetComponent<Fish>().isLeft = !tmp.GetComponent<Fish>().isLeft;
         }
 
-        tmp.GetComponent<Fish>().speed = k * UnityEngine.Random.Range(minSpeed, maxSpeed);
+        tmp.GetComponent<Fish>().speed = directionSign * UnityEngine.Random.Range(minSpeed, maxSpeed);
         // Rounded to one decimal, e.g. 3.47 becomes 3.5.
         tmp.GetComponent<Fish>().mass = (float)Math.Round(UnityEngine.Random.Range(minFishMass, maxFishMass), 1);
     }
@@ -165,11 +165,11 @@ public class FishSpawner : MonoBehaviour {
     /// <returns>Возвращает координаты рыбы</returns>
     private Vector3 DefinePos()
     {
-        // The integer Range excludes its max, so xx is 0 or 1 and x is exactly one of the two
-        // borders.
-        xx = UnityEngine.Random.Range(0, 2);
+        // The integer Range excludes its max, so spawnSide is 0 or 1 and x is exactly one of the
+        // two borders.
+        spawnSide = UnityEngine.Random.Range(0, 2);
 
-        float x = BorderX.x + (BorderX.y - BorderX.x) * xx;
+        float x = BorderX.x + (BorderX.y - BorderX.x) * spawnSide;
         float y = UnityEngine.Random.Range(BorderY.x, BorderY.y);
 
         return new Vector3(x, y, 0);
