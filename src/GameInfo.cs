@@ -49,7 +49,7 @@ public class GameInfo : MonoBehaviour {
         sList = new List<DeFishChar>();
 
         //Загрузка информации о пойманной рыбе
-        LoadXml();
+        LoadCatch();
 
         // Загрузка всех других значений
         LoadCharPrefs();
@@ -85,7 +85,7 @@ public class GameInfo : MonoBehaviour {
     /// <summary>
     /// Сохраняет всю нкопленную информацию
     /// </summary>
-    public void SaveXml()
+    public void SaveCatch()
     {
         var serilize = new ArrayList();
 
@@ -99,14 +99,14 @@ public class GameInfo : MonoBehaviour {
         }
 
         // Written as a JSON array of objects with keys spriteName, mass and value under one
-        // PlayerPrefs key; LoadXml reads the same keys.
+        // PlayerPrefs key; LoadCatch reads the same keys.
         PlayerPrefs.SetString("FishingCraftData", Json.Serialize(serilize));
     }
 
     /// <summary>
     /// Загружает всю нкопленную информацию
     /// </summary>
-    public void LoadXml()
+    public void LoadCatch()
     {
         try
         {
@@ -142,7 +142,7 @@ public class GameInfo : MonoBehaviour {
         catch (Exception ex)
         {
             // Any failure is logged and loading stops; no exception leaves this method.
-            Debug.Log("Method: LoadXml; " + ex.Message);
+            Debug.Log("Method: LoadCatch; " + ex.Message);
         }
     }
 

@@ -211,7 +211,7 @@ public class GameManager : MonoBehaviour
         // Returns unused bread to stock before the catches are saved and the shop flag is raised.
         SaveFood();
 
-        GameInfo.Instance.SaveXml();
+        GameInfo.Instance.SaveCatch();
 
         GameInfo.shop = true;
     }

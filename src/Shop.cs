@@ -102,7 +102,7 @@ public class Shop : MonoBehaviour {
 		UpdateGoldExp();
 		// The gold is added before removal because the price is read from the list entry.
 		GameInfo.Instance.sList.RemoveAt(index);
-		GameInfo.Instance.SaveXml();
+		GameInfo.Instance.SaveCatch();
 		UpdateShopSprites();
 		UpdateDisabledButtons();
 	}

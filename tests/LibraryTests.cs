@@ -95,12 +95,12 @@ public class LibraryTests
     public void StoredCatchLoadsBackAndNothingStoredLoadsEmpty()
     {
         var info = new GameObject("GameInfo").AddComponent<GameInfo>();
-        info.LoadXml();
+        info.LoadCatch();
         Assert.Empty(info.sList);
         info.Add("Carp", 2, 5);
         info.Add("Perch", 2.3f, 8);
-        info.SaveXml();
-        info.LoadXml();
+        info.SaveCatch();
+        info.LoadCatch();
         Assert.Equal(new[] { ("Carp", 2f, 5f), ("Perch", 2.3f, 8f) }, info.sList.Select(f => (f.spriteName, f.mass, f.value)));
     }
 
