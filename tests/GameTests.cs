@@ -5,7 +5,7 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the game, played through the start program's scenes as a player does.</summary>
+/// <summary>The game, played through the start program's scenes as a player does.</summary>
 public class GameTests
 {
     static T Find<T>() where T : class => Engine.Objects.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
@@ -53,7 +53,7 @@ public class GameTests
         Assert.Equal("Perch", Find<Shop>().shopImages[0].sprite.name);
     }
 
-    // Also the mend of FishSpawner.SpawnFishes: fish keep coming after the first maxFishes.
+    // Fish keep coming after the first maxFishes.
     [Fact]
     public void LevelScalesTheFishThatSwimAcrossAndKeepComing()
     {
@@ -104,7 +104,7 @@ public class GameTests
         Assert.Equal(1, Ach("11").CurrentProgress);
     }
 
-    // Also the mend of PlayerController.CatchFish: the catch is stored.
+    // The catch is stored.
     [Fact]
     public void CaughtFishLoadsTheBoatPaysXPAndIsStored()
     {
@@ -145,7 +145,7 @@ public class GameTests
         Assert.Contains("(paused)", screen);
     }
 
-    // The mend of GameManager.SaveFood: the last worm lost to a shark ends the run twice in one step.
+    // The last worm lost to a shark ends the run twice in one step; the bread comes back once.
     [Fact]
     public void RunEndedTwiceInOneStepReturnsTheBreadOnce()
     {

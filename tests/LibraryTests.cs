@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules under the jobs: achievements and levels, the stored catch, the helper and the timer.</summary>
+/// <summary>The rules the game rests on: achievements and levels, the stored catch, the helper and the timer.</summary>
 public class LibraryTests
 {
     public LibraryTests()
@@ -104,7 +104,7 @@ public class LibraryTests
         Assert.Equal(new[] { ("Carp", 2f, 5f), ("Perch", 2.3f, 8f) }, info.sList.Select(f => (f.spriteName, f.mass, f.value)));
     }
 
-    // Also the mend of GameManagmentHelper.init: EXP_B is no longer 0.
+    // EXP_B is computed in floating point, so levels do not all need 0 XP.
     [Fact]
     public void HelperSetUpAsExampleGivesLevelsAwardsAndCosts()
     {
