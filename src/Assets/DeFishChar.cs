@@ -8,10 +8,6 @@ namespace Assets
     /// </summary>
     public class DeFishChar
     {
-        /// <summary>
-        /// The parameterless constructor must stay public: XmlSerializer for List&lt;DeFishChar&gt;
-        /// needs it to create instances.
-        /// </summary>
         public float mass;
         public string spriteName;
         public float value;
@@ -19,6 +15,9 @@ namespace Assets
         /// <summary>
         /// Конструктор для подготовки класса к сериализации
         /// </summary>
+        /// <remarks>
+        /// It must stay public: XmlSerializer for List&lt;DeFishChar&gt; needs it to create instances.
+        /// </remarks>
         public DeFishChar()
         {
         }
