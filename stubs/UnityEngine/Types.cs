@@ -196,7 +196,7 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Sprite sprite;
-        public Color color = new Color(1, 1, 1, 1);
+        public Color color = Color.white;
     }
 
     public class AudioSource : Component

@@ -13,7 +13,7 @@ namespace UnityEngine.UI
 
     public class Image : Component
     {
-        public Color color = new Color(1, 1, 1, 1);
+        public Color color = Color.white;
         public Sprite sprite;
         public float fillAmount = 1;
     }
